@@ -66,12 +66,11 @@ namespace TcpTeXServer
             string ログフォルダー = Path.Combine(Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName), "log");
             if (Directory.Exists(ログフォルダー) == false)
                 Directory.CreateDirectory(ログフォルダー);
-            // DateAndTime.Now is read again for the timestamp, so a line written at midnight may
-            // land in the previous day's file.
-            string パス = Path.Combine(ログフォルダー, string.Format("{0:yyyyMMdd}.log", DateAndTime.Now));
+            DateTime 現在 = DateAndTime.Now;
+            string パス = Path.Combine(ログフォルダー, string.Format("{0:yyyyMMdd}.log", 現在));
             // Times look like 9:05:07:1234: the hour is unpadded and there are four fractional
             // digits.
-            File.AppendAllText(パス, DateAndTime.Now.ToString("H:mm:ss:ffff") + " : " + 内容 + "\r\n");
+            File.AppendAllText(パス, 現在.ToString("H:mm:ss:ffff") + " : " + 内容 + "\r\n");
         }
 
         /// <summary>
