@@ -32,7 +32,7 @@ namespace TcpTeXServer
         [System.Diagnostics.DebuggerStepThrough()]
         private void InitializeComponent()
         {
-            this.ServiceName = "TCPSrv";
+            this.ServiceName = "TcpTeXSvc";
         }
 
         #endregion
