@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Configuration.Install;
 using System.Diagnostics;
-using System.Runtime.CompilerServices;
 
 namespace TcpTeXServer
 {
@@ -61,8 +60,8 @@ namespace TcpTeXServer
             InitializeComponent();
         }
 
-        private System.ServiceProcess.ServiceProcessInstaller ServiceProcessInstaller1 { get; [MethodImpl(MethodImplOptions.Synchronized)] set; }
+        private System.ServiceProcess.ServiceProcessInstaller ServiceProcessInstaller1;
 
-        private System.ServiceProcess.ServiceInstaller ServiceInstaller1 { get; [MethodImpl(MethodImplOptions.Synchronized)] set; }
+        private System.ServiceProcess.ServiceInstaller ServiceInstaller1;
     }
 }
