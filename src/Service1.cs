@@ -16,7 +16,7 @@ namespace TcpTeXServer
         public メインクラス() : base()
         {
             // The server is built before designer setup, with ログがあった as its log callback.
-            サーバー = new TcpTeXLibrary.サーバークラス(new TcpTeXLibrary.共通クラス.ログを出力するデリゲート(ログがあった));
+            サーバー = new TcpTeXLibrary.サーバークラス(ログがあった);
             InitializeComponent();
         }
 
